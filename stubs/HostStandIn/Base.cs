@@ -34,7 +34,7 @@ namespace Dynamicweb
         /// </summary>
         public static void SetGs(string path, string value)
         {
-            XmlDocument doc = new XmlDocument();
+            XmlDocument doc = new XmlDocument { PreserveWhitespace = true };
             if (System.IO.File.Exists(SettingsFile))
                 doc.Load(SettingsFile);
             XmlNode node = doc;
