@@ -42,15 +42,13 @@ namespace C5Connector
                     // one, sends the order by mail instead of writing a file.
                     if (Dynamicweb.Base.ChkString( Dynamicweb.Base.GetGs("/Globalsettings/Ecom/C5/WriteOrderToFile") ).ToLower() == "true")
                     {
-                        Helpers.WriteOrderFile(mailContent, order.ID);
-                        // This line is logged even when WriteOrderFile returned false. The same
-                        // holds for SendMail below.
-                        Dynamicweb.Information.Logger.LogGeneral("C5", "Dynamicweb.Notifications.eCommerce.Cart.CheckoutDoneOrderIsComplete (saved to file) (OrderID: " + order.ID + ")");
+                        if (Helpers.WriteOrderFile(mailContent, order.ID))
+                            Dynamicweb.Information.Logger.LogGeneral("C5", "Dynamicweb.Notifications.eCommerce.Cart.CheckoutDoneOrderIsComplete (saved to file) (OrderID: " + order.ID + ")");
                     }
                     else
                     {
-                        Helpers.SendMail(mailContent, order.ID);
-                        Dynamicweb.Information.Logger.LogGeneral("C5", "Dynamicweb.Notifications.eCommerce.Cart.CheckoutDoneOrderIsComplete (sent by mail) (OrderID: " + order.ID + ")");
+                        if (Helpers.SendMail(mailContent, order.ID))
+                            Dynamicweb.Information.Logger.LogGeneral("C5", "Dynamicweb.Notifications.eCommerce.Cart.CheckoutDoneOrderIsComplete (sent by mail) (OrderID: " + order.ID + ")");
                     }
 
                 }

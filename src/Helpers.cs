@@ -247,9 +247,7 @@ namespace C5Connector
             catch (System.Exception ex)
             {
                 Dynamicweb.Information.Logger.LogGeneral("C5", "WriteOrderFile failed: " + ex.Message);
-                // The failover file is given ex.Message as its content, not the order text, and
-                // that file is what SendFailedOrders later mails.
-                C5Log(ex.Message, ex.StackTrace, OrderID);
+                C5Log(mailContent, ex.Message, OrderID);
                 return false;
             }
             return true;
