@@ -15,8 +15,7 @@ namespace C5Connector
     {
         /// <summary>
         /// Read once, when the type is first used. If the setting changes after that, this process
-        /// does not see it, and CheckGlobalSettings writes this cached value back only when the
-        /// stored setting is empty.
+        /// does not see it.
         /// </summary>
         private static string filePath = Dynamicweb.Base.ChkString(Dynamicweb.Base.GetGs("/Globalsettings/Ecom/C5/OrderFilePath"));
         
@@ -181,10 +180,9 @@ namespace C5Connector
         internal static StringBuilder PriceInfoNodes(StringBuilder sb, string prefix, Dynamicweb.eCommerce.Prices.PriceInfo p)
         {
             sb.AppendFormat( prefix + ": {0}" + Environment.NewLine, p.PriceFormatted);
-            // Removes every occurrence of ",00" from the text, not only a trailing one, for
-            // example "1.234,00" becomes "1.234". The result depends on the display culture,
-            // because ",00" only matches comma-decimal formatting.
-            sb.AppendFormat( prefix + ".Price: {0}" + Environment.NewLine, p.PriceFormattedNoSymbol.Replace(",00", ""));
+            // Removes a trailing ",00" only, for example "1.234,00" becomes "1.234". The result
+            // depends on the display culture, because ",00" only matches comma-decimal formatting.
+            sb.AppendFormat( prefix + ".Price: {0}" + Environment.NewLine, System.Text.RegularExpressions.Regex.Replace(p.PriceFormattedNoSymbol, ",00$", ""));
             sb.AppendFormat( prefix + ".PricePIP: {0}" + Environment.NewLine, p.PricePIP.ToString());
             sb.AppendFormat( prefix + ".PriceFormatted: {0}" + Environment.NewLine, p.PriceFormatted);
             sb.AppendFormat( prefix + ".PriceWithVAT: {0}" + Environment.NewLine, p.PriceWithVATFormattedNoSymbol);
@@ -207,7 +205,7 @@ namespace C5Connector
             if (Dynamicweb.Base.ChkString(Dynamicweb.Base.GetGs("/Globalsettings/Ecom/C5/WriteOrderToFile")) == string.Empty)
                 Dynamicweb.Base.SetGs("/Globalsettings/Ecom/C5/WriteOrderToFile", "false");
             if (Dynamicweb.Base.ChkString(Dynamicweb.Base.GetGs("/Globalsettings/Ecom/C5/OrderFilePath")) == string.Empty)
-                Dynamicweb.Base.SetGs("/Globalsettings/Ecom/C5/OrderFilePath", filePath);
+                Dynamicweb.Base.SetGs("/Globalsettings/Ecom/C5/OrderFilePath", "/Files/Filer/Integration/C5orders");
             if (Dynamicweb.Base.ChkString(Dynamicweb.Base.GetGs("/Globalsettings/Ecom/C5/FileExtension")) == string.Empty)
                 Dynamicweb.Base.SetGs("/Globalsettings/Ecom/C5/FileExtension", "C5");
         }
@@ -360,18 +358,13 @@ namespace C5Connector
             try
             {
                 string faileOrdersPath = System.Web.HttpContext.Current.Server.MapPath("/Files/Filer/Integration/eCommerce/OrderFailover/C5");
-                System.Xml.XmlDocument xmlDoc = new System.Xml.XmlDocument();
-                xmlDoc.XmlResolver = null;
                 if (System.IO.Directory.Exists(faileOrdersPath))
                 {
-                    // Every file in the folder is loaded as XML. Failover content is plain order
-                    // text, so LoadXml may throw for it, and that exception ends the whole loop
-                    // for the remaining files.
                     string[] files = System.IO.Directory.GetFiles(faileOrdersPath);
                     foreach (string file in files)
                     {
                         System.IO.TextReader tr = new System.IO.StreamReader(file);
-                        xmlDoc.LoadXml(tr.ReadToEnd().ToString());
+                        string fileContent = tr.ReadToEnd();
                         tr.Close();
 
                         string fileName = System.IO.Path.GetFileNameWithoutExtension(file);
@@ -379,7 +372,7 @@ namespace C5Connector
                         // The file name without its extension is used as the identifier, so a
                         // failed retry overwrites the same <name>.xml file and does not create a
                         // new one.
-                        bool sendSuccess = SendMail(xmlDoc.OuterXml, fileName);
+                        bool sendSuccess = SendMail(fileContent, fileName);
                         if(sendSuccess)
                         {
                             System.IO.File.Delete(file);
@@ -394,8 +387,8 @@ namespace C5Connector
         }
 
         /// <summary>
-        /// Overwrites &lt;orderId&gt;.xml in the failover folder. Every error, including a failure
-        /// in MapPath, is swallowed, so a caller cannot tell whether the text was kept.
+        /// Overwrites &lt;orderId&gt;.xml in the failover folder. A failed write is logged and not
+        /// rethrown, so a caller cannot tell whether the text was kept.
         /// </summary>
         internal static void C5Log(string fileContent, string errmsg, string orderId)
         {
@@ -413,7 +406,10 @@ namespace C5Connector
                 tw.Dispose();
                 tw.Close();
             }
-            catch { }
+            catch (Exception ex)
+            {
+                Dynamicweb.Information.Logger.LogGeneral("C5", "C5Log failed: " + ex.Message);
+            }
         }
 
         internal static bool ShopsDifferenctiated()

@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using System.Linq;
 using System.Text.RegularExpressions;
 using Dynamicweb.eCommerce.Orders;
 using Xunit;
@@ -16,6 +15,7 @@ namespace C5Connector.Tests
         static Order TwoLineOrder(string id)
         {
             Order order = new Order { ID = id, Date = new DateTime(2026, 12, 13, 14, 5, 30), Modified = new DateTime(2026, 12, 13, 14, 5, 30), CustomerName = "Jens Hansen", CustomerCompany = "Hansen ApS" };
+            order.Price.Price = 1000;
             order.OrderLines.Add(new OrderLine { Quantity = 3, ProductNumber = "PROD-1", ProductVariantText = "Red" });
             order.OrderLines[0].UnitPrice.Price = 49.5;
             order.OrderLines.Add(new OrderLine { Quantity = 1.25, ProductNumber = "PROD-2" });
@@ -43,6 +43,7 @@ namespace C5Connector.Tests
             string text = site.Read("Files/Filer/Integration/C5orders/1001.C5");
             Assert.StartsWith("*****ORDERHEAD*****" + NL + "OrderID: 1001" + NL + "OrderDate: ", text);
             Assert.Contains(NL + "OrderTime: 14:05:30" + NL, text);
+            Assert.Contains(NL + "Price: $1,000.00" + NL + "Price.Price: 1,000.00" + NL, text);
             Assert.Contains(NL + NL + "*****CUSTOMERINFO*****" + NL + "Customer.AccessUserID: 0" + NL, text);
             Assert.Contains(NL + NL + "*****DELIVERYINFO*****" + NL + "Delivery.Name: " + NL, text);
             Assert.Contains(NL + "Quantity        Number" + new string(' ', 34) + "Price       Variant" + new string(' ', 33) + NL, text);
@@ -53,6 +54,10 @@ namespace C5Connector.Tests
             Assert.Contains("(saved to file) (OrderID: 1001)", log);
         }
 
+        /// <summary>
+        /// Also a mail that fails while no server runs: it is kept in the failover folder, and
+        /// SendFailedOrders sends it once the server runs.
+        /// </summary>
         [Fact]
         public void CompletedOrderIsMailedWhenNotWrittenToFile()
         {
@@ -62,6 +67,9 @@ namespace C5Connector.Tests
                 "/Globalsettings/Ecom/C5/MailTo", "erp@shop.example", "/Globalsettings/Ecom/C5/MailFrom", "shop@shop.example",
                 "/Globalsettings/Ecom/C5/MailFromName", "Hansen Shop", "/Globalsettings/Ecom/C5/MailSubject", "C5 order");
             string maildir = Path.Combine(site.Root, "maildir");
+            string failover = Path.Combine(site.Root, "Files/Filer/Integration/eCommerce/OrderFailover/C5/1002.xml");
+            Assert.Contains("SendMail failed", site.CompleteOrder(order));
+            Assert.Equal(expected, File.ReadAllText(failover));
             string log;
             using (System.Diagnostics.Process smtp = System.Diagnostics.Process.Start("/usr/bin/python3", "-m aiosmtpd -n -l 127.0.0.1:25 -c aiosmtpd.handlers.Mailbox " + maildir))
             {
@@ -73,6 +81,7 @@ namespace C5Connector.Tests
                         System.Threading.Thread.Sleep(100);
                     }
                     log = site.CompleteOrder(order);
+                    Helpers.SendFailedOrders();
                 }
                 finally
                 {
@@ -80,15 +89,21 @@ namespace C5Connector.Tests
                 }
             }
 
-            string message = File.ReadAllText(Directory.GetFiles(Path.Combine(maildir, "new")).Single());
-            int split = message.IndexOf("\n\n");
-            string headers = "\n" + message.Substring(0, split) + "\n";
-            string body = Regex.Replace(message.Substring(split + 2).Replace("=\n", ""), "=([0-9A-F]{2})", m => ((char)Convert.ToInt32(m.Groups[1].Value, 16)).ToString());
-            Assert.Contains("\nTo: erp@shop.example\n", headers);
-            Assert.Contains("\nSubject: C5 order\n", headers);
-            Assert.Matches("\nFrom: \"?Hansen Shop\"? <shop@shop.example>\n", headers);
-            Assert.Equal(expected, System.Text.Encoding.UTF7.GetString(System.Text.Encoding.ASCII.GetBytes(body)));
+            string[] messages = Directory.GetFiles(Path.Combine(maildir, "new"));
+            Assert.Equal(2, messages.Length);
+            foreach (string file in messages)
+            {
+                string message = File.ReadAllText(file);
+                int split = message.IndexOf("\n\n");
+                string headers = "\n" + message.Substring(0, split) + "\n";
+                string body = Regex.Replace(message.Substring(split + 2).Replace("=\n", ""), "=([0-9A-F]{2})", m => ((char)Convert.ToInt32(m.Groups[1].Value, 16)).ToString());
+                Assert.Contains("\nTo: erp@shop.example\n", headers);
+                Assert.Contains("\nSubject: C5 order\n", headers);
+                Assert.Matches("\nFrom: \"?Hansen Shop\"? <shop@shop.example>\n", headers);
+                Assert.Equal(expected, System.Text.Encoding.UTF7.GetString(System.Text.Encoding.ASCII.GetBytes(body)));
+            }
             Assert.Contains("(sent by mail) (OrderID: 1002)", log);
+            Assert.False(File.Exists(failover));
         }
 
         static bool Listening()

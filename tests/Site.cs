@@ -21,6 +21,7 @@ namespace C5Connector.Tests
             AppDomain.CurrentDomain.SetData(".appPath", Root + "/");
             AppDomain.CurrentDomain.SetData(".appVPath", "/");
             System.Web.HttpContext.Current = new System.Web.HttpContext(new System.Web.Hosting.SimpleWorkerRequest("default.aspx", "", TextWriter.Null));
+            System.Threading.Thread.CurrentThread.CurrentCulture = System.Globalization.CultureInfo.GetCultureInfo("en-US");
             for (int i = 0; i < settings.Length; i += 2)
                 Dynamicweb.Base.SetGs(settings[i], settings[i + 1]);
         }
