@@ -10,6 +10,7 @@ namespace C5Connector.Tests
     {
         const string Installed = "/Globalsettings/Modules/eCom_C5Integration";
         const string WriteOrderToFile = "/Globalsettings/Ecom/C5/WriteOrderToFile";
+        const string Failover = "Files/Filer/Integration/eCommerce/OrderFailover/C5/";
         static readonly string NL = Environment.NewLine;
 
         static Order TwoLineOrder(string id)
@@ -67,9 +68,8 @@ namespace C5Connector.Tests
                 "/Globalsettings/Ecom/C5/MailTo", "erp@shop.example", "/Globalsettings/Ecom/C5/MailFrom", "shop@shop.example",
                 "/Globalsettings/Ecom/C5/MailFromName", "Hansen Shop", "/Globalsettings/Ecom/C5/MailSubject", "C5 order");
             string maildir = Path.Combine(site.Root, "maildir");
-            string failover = Path.Combine(site.Root, "Files/Filer/Integration/eCommerce/OrderFailover/C5/1002.xml");
             Assert.Contains("SendMail failed", site.CompleteOrder(order));
-            Assert.Equal(expected, File.ReadAllText(failover));
+            Assert.Equal(expected, site.Read(Failover + "1002.xml"));
             string log;
             using (System.Diagnostics.Process smtp = System.Diagnostics.Process.Start("/usr/bin/python3", "-m aiosmtpd -n -l 127.0.0.1:25 -c aiosmtpd.handlers.Mailbox " + maildir))
             {
@@ -103,7 +103,7 @@ namespace C5Connector.Tests
                 Assert.Equal(expected, System.Text.Encoding.UTF7.GetString(System.Text.Encoding.ASCII.GetBytes(body)));
             }
             Assert.Contains("(sent by mail) (OrderID: 1002)", log);
-            Assert.False(File.Exists(failover));
+            Assert.False(File.Exists(Path.Combine(site.Root, Failover + "1002.xml")));
         }
 
         static bool Listening()
@@ -122,7 +122,6 @@ namespace C5Connector.Tests
         [Fact]
         public void FailedDeliveryIsKeptInFailoverFolder()
         {
-            const string Failover = "Files/Filer/Integration/eCommerce/OrderFailover/C5/";
             Order order = TwoLineOrder("1003");
             string expected = ExportedText(order);
 
