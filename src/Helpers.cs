@@ -149,7 +149,7 @@ namespace C5Connector
             // The widths 16, 40, 12 and 40 match the PadRight calls on each order line. PadRight
             // never cuts text, so a value longer than its width pushes every later column to the
             // right.
-            mailContent.Append(string.Format("Quantity", new object[0]).PadRight(16) + string.Format("Number", new object[0]).PadRight(40) + string.Format("Price", new object[0]).PadRight(12) + string.Format("Variant", new object[0]).PadRight(40) + Environment.NewLine);
+            mailContent.Append("Quantity".PadRight(16) + "Number".PadRight(40) + "Price".PadRight(12) + "Variant".PadRight(40) + Environment.NewLine);
             mailContent.Append("--------------------------------------------------------------------------------" + Environment.NewLine);
 
             // The column heading comes before this marker. A reader that looks only between
@@ -165,7 +165,7 @@ namespace C5Connector
                 // ProductVariantText throws. Such an exception ends up in the notifier's catch,
                 // and no text is sent for that order.
                 mailContent.Append(orderLine.ProductNumber.PadRight(40));
-                mailContent.Append(string.Format(orderLine.UnitPrice.Price.ToString("0.00", System.Globalization.CultureInfo.InvariantCulture), new object[0]).PadRight(12));
+                mailContent.Append(orderLine.UnitPrice.Price.ToString("0.00", System.Globalization.CultureInfo.InvariantCulture).PadRight(12));
                 mailContent.Append(orderLine.ProductVariantText.PadRight(40) + Environment.NewLine);
             }
             mailContent.Append("*****ENDORDERLINES*****" + Environment.NewLine);
