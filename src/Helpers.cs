@@ -357,10 +357,10 @@ namespace C5Connector
         {
             try
             {
-                string faileOrdersPath = System.Web.HttpContext.Current.Server.MapPath("/Files/Filer/Integration/eCommerce/OrderFailover/C5");
-                if (System.IO.Directory.Exists(faileOrdersPath))
+                string failedOrdersPath = System.Web.HttpContext.Current.Server.MapPath("/Files/Filer/Integration/eCommerce/OrderFailover/C5");
+                if (System.IO.Directory.Exists(failedOrdersPath))
                 {
-                    string[] files = System.IO.Directory.GetFiles(faileOrdersPath);
+                    string[] files = System.IO.Directory.GetFiles(failedOrdersPath);
                     foreach (string file in files)
                     {
                         System.IO.TextReader tr = new System.IO.StreamReader(file);
@@ -392,16 +392,16 @@ namespace C5Connector
         /// </summary>
         internal static void C5Log(string fileContent, string errmsg, string orderId)
         {
-           string faileOrdersPath = System.Web.HttpContext.Current.Server.MapPath("/Files/Filer/Integration/eCommerce/OrderFailover/C5");        
+           string failedOrdersPath = System.Web.HttpContext.Current.Server.MapPath("/Files/Filer/Integration/eCommerce/OrderFailover/C5");        
 
             try
             {
-                if (!System.IO.Directory.Exists(faileOrdersPath))
+                if (!System.IO.Directory.Exists(failedOrdersPath))
                 {
-                    System.IO.Directory.CreateDirectory(faileOrdersPath);
+                    System.IO.Directory.CreateDirectory(failedOrdersPath);
                 }
 
-                System.IO.TextWriter tw = new System.IO.StreamWriter(faileOrdersPath + "/" + orderId + ".xml", false);
+                System.IO.TextWriter tw = new System.IO.StreamWriter(failedOrdersPath + "/" + orderId + ".xml", false);
                 tw.Write(fileContent);
                 tw.Dispose();
                 tw.Close();
@@ -412,7 +412,7 @@ namespace C5Connector
             }
         }
 
-        internal static bool ShopsDifferenctiated()
+        internal static bool ShopsDifferentiated()
         {
             // Returns true only for the exact lowercase string "true".
             if (Dynamicweb.Base.GetGs("") == "true")
